@@ -32,13 +32,14 @@ public class SampleScene
         SceneManager.LoadScene("SampleScene");
     }
 
-    /// <summary>Clicks the button of that name, then runs the frame the click happens in.</summary>
+    /// <summary>Clicks the button of that name, if there is one, then runs the frame the click happens in.</summary>
     public static bool Click(string name)
     {
         var button = Host.objects.Select(o => o.GetComponent<Button>()).FirstOrDefault(b => b?.gameObject.name == name);
-        button?.onClick.Invoke();
+        if (button == null) return false;
+        button.onClick.Invoke();
         Frames(1, "");
-        return button != null;
+        return true;
     }
 
     /// <summary>Runs frames while the player holds the keys, e.g. "WD".</summary>
