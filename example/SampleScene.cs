@@ -79,19 +79,18 @@ public class SampleScene
 
         timer = Part<Timer>("Timer");
         timer.timerText = timerText;
-        var audio = Part<SFX>("SFX");
-        sfx = audio;
-        audio.timer = timer;
-        audio.digSFX = Part<AudioSource>("dig");
-        audio.biteSFX = Part<AudioSource>("bite");
-        audio.potionSFX = Part<AudioSource>("potion");
-        audio.getBoneSFX = Part<AudioSource>("get bone");
-        audio.thunder1SFX = Part<AudioSource>("thunder 1");
-        audio.thunder2SFX = Part<AudioSource>("thunder 2");
-        audio.thunder3SFX = Part<AudioSource>("thunder 3");
-        audio.crow1SFX = Part<AudioSource>("crow 1");
-        audio.crow2SFX = Part<AudioSource>("crow 2");
-        audio.crow3SFX = Part<AudioSource>("crow 3");
+        sfx = Part<SFX>("SFX");
+        sfx.timer = timer;
+        sfx.digSFX = Part<AudioSource>("dig");
+        sfx.biteSFX = Part<AudioSource>("bite");
+        sfx.potionSFX = Part<AudioSource>("potion");
+        sfx.getBoneSFX = Part<AudioSource>("get bone");
+        sfx.thunder1SFX = Part<AudioSource>("thunder 1");
+        sfx.thunder2SFX = Part<AudioSource>("thunder 2");
+        sfx.thunder3SFX = Part<AudioSource>("thunder 3");
+        sfx.crow1SFX = Part<AudioSource>("crow 1");
+        sfx.crow2SFX = Part<AudioSource>("crow 2");
+        sfx.crow3SFX = Part<AudioSource>("crow 3");
 
         var opaque = new Material("bone");
         var transparent = new Material("bone, transparent");

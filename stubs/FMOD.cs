@@ -10,7 +10,7 @@ namespace FMODUnity
 
     public static class RuntimeManager
     {
-        public static FMOD.Studio.EventInstance CreateInstance(string path) => new FMOD.Studio.EventInstance(path);
+        public static FMOD.Studio.EventInstance CreateInstance(string path) => new FMOD.Studio.EventInstance();
     }
 }
 
@@ -20,10 +20,8 @@ namespace FMOD.Studio
 
     public class EventInstance
     {
-        public readonly string path;
         public bool playing { get; private set; }
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
-        public EventInstance(string path) { this.path = path; }
         public void start() => playing = true;
         public void stop(STOP_MODE mode) => playing = false;
         public void setParameterByName(string name, float value) => parameters[name] = value;

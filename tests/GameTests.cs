@@ -17,10 +17,12 @@ public class GameTests
         Reload();
     }
 
-    void Reload()
+    /// <summary>Loads the scene; before changes it ahead of the first frame, as the scene's author would.</summary>
+    void Reload(Action before = null)
     {
         SampleScene.Load();
         scene = SampleScene.Current;
+        before?.Invoke();
         SampleScene.Frames(1, "");
     }
 
@@ -254,10 +256,7 @@ public class GameTests
     [Fact]
     public void StartingBonesAreCappedBelowTheWaypointCount()
     {
-        SampleScene.Load();
-        scene = SampleScene.Current;
-        player.waypoints = player.waypoints.Take(6).ToArray();
-        SampleScene.Frames(1, "");
+        Reload(() => player.waypoints = player.waypoints.Take(6).ToArray());
         Assert.Equal((5, "5"), (player.bonesLeft, player.bonesText.text));
     }
 
