@@ -7,21 +7,21 @@ public class PowerUpManager : MonoBehaviour
     public Timer timer;
     public int SpawnedAmount = 0;
     public int SpawnTime = 20;
-    private int timeOutTimer = 0;
-    private int timeOutTime = 600;
+    private float timeOutTimer = 0;
+    private int timeOutTime = 10;
     private int displayTime;
     
     // Update is called once per frame
     void Update()
     {
         displayTime = timer.giveTime();
-        // Spawns on seconds one past a multiple of SpawnTime (21, 41, 61 for 20). The 600-frame
+        // Spawns on seconds one past a multiple of SpawnTime (21, 41, 61 for 20). The ten-second
         // timeout keeps one second from spawning repeatedly.
         if (displayTime % SpawnTime == 1 && timeOutTimer > timeOutTime) {
             spawnRandomPowerUp();
             timeOutTimer = 0;
         }
-        timeOutTimer++;
+        timeOutTimer += Time.deltaTime;
     }
 
     /// <summary>
