@@ -74,6 +74,7 @@ public class EndGame : MonoBehaviour
         if(replaybutton){
             // The reload creates a new music instance, so the current one is stopped first.
             music.Music.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+            music.Music.release();
             SceneManager.LoadScene("SampleScene");
         }
     }

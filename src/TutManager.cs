@@ -41,6 +41,7 @@ public class TutManager : MonoBehaviour
         }else{
             // The reload creates a new music instance, so the current one is stopped first.
             music.Music.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+            music.Music.release();
             SceneManager.LoadScene("SampleScene");
         }
     }

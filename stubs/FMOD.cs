@@ -24,6 +24,8 @@ namespace FMOD.Studio
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
         public void start() => playing = true;
         public void stop(STOP_MODE mode) => playing = false;
+        /// <summary>The stand-in holds no native instance, so there is nothing to free.</summary>
+        public void release() { }
         public void setParameterByName(string name, float value) => parameters[name] = value;
         public void getParameterByName(string name, out float value) => parameters.TryGetValue(name, out value);
     }
